@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class Enemies : ScriptableObject
+{
+    public EnemiesData[] dataArray;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class EnemyGroups : ScriptableObject
+{
+    public EnemyGroupsData[] dataArray;
+}

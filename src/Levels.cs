@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class Levels : ScriptableObject
+{
+    public LevelsData[] dataArray;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class Sections : ScriptableObject
+{
+    public SectionsData[] dataArray;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class Settings : ScriptableObject
+{
+    public SettingsData[] dataArray;
+}

@@ -1,0 +1,9 @@
+namespace Taltatia.GGJ2020
+{
+    public enum SpawnPointType
+    {
+        Front,
+        Middle,
+        Rear
+    }
+}

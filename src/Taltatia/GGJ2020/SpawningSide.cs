@@ -1,0 +1,8 @@
+namespace Taltatia.GGJ2020
+{
+    public enum SpawningSide
+    {
+        Left,
+        Right
+    }
+}
