@@ -36,7 +36,15 @@ namespace DG.Tweening
         {
             foreach (var tween in tweens.ToList())
             {
-                tween.Run(seconds);
+                try
+                {
+                    tween.Run(seconds);
+                }
+                catch (Exception e)
+                {
+                    tween.killed = true;
+                    Console.WriteLine("Exception in a tween: " + e);
+                }
             }
             tweens.RemoveAll(t => t.killed || t.done);
         }

@@ -68,10 +68,17 @@ namespace Taltatia.GGJ2020
         {
             InitGameManager();
             GameOver += OnGameOver;
+            OnEnemyKilled += AddKillPoints;
         }
         private void OnDestroy()
         {
             GameOver -= OnGameOver;
+            OnEnemyKilled -= AddKillPoints;
+        }
+
+        private void AddKillPoints(int playerId, int points)
+        {
+            playerStats[playerId].AddPoints(points);
         }
 
         private void Update()
