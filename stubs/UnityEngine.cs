@@ -127,7 +127,7 @@ namespace UnityEngine
         public T AddComponent<T>() where T : Component => (T)Engine.Attach(this, typeof(T), !Engine.building);
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
         public T GetComponentInChildren<T>() => GetComponentsInChildren<T>().FirstOrDefault();
-        public T[] GetComponentsInChildren<T>() => Engine.Tree(this).Where(g => g.active).SelectMany(g => g.components.OfType<T>()).ToArray();
+        public T[] GetComponentsInChildren<T>() => Engine.Tree(this).SelectMany(g => g.components.OfType<T>()).ToArray();
 
         /// <summary>
         /// The first active object of the scene with this name, for the host.
@@ -504,7 +504,10 @@ namespace UnityEngine
             }
         }
 
-        internal static IEnumerable<GameObject> Tree(GameObject go) => new[] { go }.Concat(go.transform.children.SelectMany(c => Tree(c.gameObject)));
+        /// <summary>
+        /// The object and its descendants, leaving out inactive ones and all below them.
+        /// </summary>
+        internal static IEnumerable<GameObject> Tree(GameObject go) => go.active ? new[] { go }.Concat(go.transform.children.SelectMany(c => Tree(c.gameObject))) : new GameObject[0];
 
         internal static IEnumerable<T> Live<T>() => objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<T>());
 
@@ -550,7 +553,7 @@ namespace UnityEngine
             {
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (!f.IsInitOnly && !f.Attributes.HasFlag(FieldAttributes.NotSerialized) && (f.IsPublic || f.IsDefined(typeof(SerializeField))))
+                    if (!f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute)) && (f.IsPublic || f.IsDefined(typeof(SerializeField))))
                     {
                         yield return f;
                     }
