@@ -37,7 +37,7 @@ public static class Program
                     return;
                 }
             }
-            catch (Exception e) when (!(e is OutOfMemoryException))
+            catch (Exception e)
             {
                 Console.WriteLine("Error: " + (e.InnerException ?? e).Message);
             }

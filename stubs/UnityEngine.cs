@@ -565,17 +565,7 @@ namespace UnityEngine
         {
             var source = original as GameObject ?? ((Component)(Object)original).gameObject;
             var map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
-            bool wasAsset = asset;
-            asset = false;
-            GameObject copy;
-            try
-            {
-                copy = Copy(source, map);
-            }
-            finally
-            {
-                asset = wasAsset;
-            }
+            GameObject copy = Copy(source, map);
             copy.name = source.name + "(Clone)";
             foreach (var pair in map.Where(p => p.Key is Component && !(p.Key is Transform)))
             {
