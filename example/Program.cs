@@ -58,6 +58,7 @@ public static class Program
         {
             case "scene":
                 Engine.Load(int.Parse(words[1]));
+                Engine.Frame(FrameSeconds);
                 break;
             case "wait":
                 for (int i = (int)Math.Round(float.Parse(words[1], CultureInfo.InvariantCulture) / FrameSeconds); i > 0; i--)

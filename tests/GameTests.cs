@@ -24,7 +24,7 @@ public class GameTests
     public void A_round_starts_with_the_hud_the_vehicle_and_the_music()
     {
         Play.Boot();
-        Play.Run("scene 1", "wait 0.05");
+        Play.Run("scene 1");
 
         string hud = Play.Screen("MainHud");
         Assert.All(new[] { "Panel1", "Panel2", "Panel3", "Panel4" }, panel => Assert.Contains(panel, hud));
@@ -44,7 +44,7 @@ public class GameTests
         Assert.Contains(Play.Field<System.Collections.Generic.List<SpawnGridPoint>>(grid, "spawnGridPoints"), p => p.gameObjectOnThisPoint == FirstEnemy());
 
         var spawner = Play.Field<InteractableSpawner>(Play.Field<LevelDesigner>(Object.FindObjectOfType<GameManager>(), "levelDesigner"), "interactableSpawner");
-        Play.Run("wait 56");
+        Play.Run("wait 55.95");
         Assert.Equal(0, Play.Field<int>(spawner, "currentDifficulty"));
         Play.Run("wait 2");
         Assert.Equal(1, Play.Field<int>(spawner, "currentDifficulty"));
@@ -128,7 +128,7 @@ public class GameTests
     public void The_road_scrolls_and_a_passed_tile_moves_to_the_far_end()
     {
         Play.Boot();
-        Play.Run("scene 1", "wait 1");
+        Play.Run("scene 1", "wait 0.95");
         var first = GameObject.Find("DesertStraight(Clone)").transform;
         Assert.Equal(-10f, first.position.z, 3);
 
@@ -141,7 +141,7 @@ public class GameTests
     public void The_level_stored_by_the_level_selector_picks_the_road()
     {
         Play.Boot();
-        Play.Run("wait 0.05", "press 0 R", "send LevelSelector loadActiveLevel", "scene 1", "wait 0.05");
+        Play.Run("press 0 R", "send LevelSelector loadActiveLevel", "scene 1");
 
         Assert.NotNull(GameObject.Find("CanyonEntry(Clone)"));
         Assert.Null(GameObject.Find("DesertStraight(Clone)"));
@@ -151,7 +151,6 @@ public class GameTests
     public void The_level_selector_cycles_the_levels_and_stores_the_id()
     {
         Play.Boot();
-        Play.Run("wait 0.05");
         Assert.Contains("levelID: \"1\"", Play.Screen("LevelSelector"));
 
         Play.Run("click Left", "wait 0.5");
@@ -169,7 +168,7 @@ public class GameTests
     public void A_button_clicks_after_its_animation_and_scales_on_hover_while_interactable()
     {
         Play.Boot();
-        Play.Run("wait 0.05", "click Right", "wait 0.25");
+        Play.Run("click Right", "wait 0.25");
         Assert.Contains("levelID: \"1\"", Play.Screen("LevelSelector"));
         Play.Run("wait 0.1");
         Assert.Contains("levelID: \"2\"", Play.Screen("LevelSelector"));
@@ -203,7 +202,7 @@ public class GameTests
     public void The_post_processing_transition_crosses_the_weights_and_back()
     {
         Play.Boot();
-        Play.Run("wait 0.05", "send PostPro Play", "wait 0.5");
+        Play.Run("send PostPro Play", "wait 0.5");
         Assert.Equal("  Effect1: weight 0.75\n  Effect2: weight 0.25\n", Play.Screen("PostPro").Substring(Play.Screen("PostPro").IndexOf('\n') + 1));
 
         Play.Run("wait 1.6");
@@ -241,7 +240,7 @@ public class GameTests
     public void The_exhaust_sits_under_its_handle()
     {
         Play.Boot();
-        Play.Run("scene 1", "wait 0.05");
+        Play.Run("scene 1");
         Assert.Equal("HandleEngineExhaust", GameObject.Find("Exhaust").transform.parent.gameObject.name);
         Assert.Contains("HandleEngineExhaust\n            Exhaust", Play.Screen("Player(Clone)"));
     }
