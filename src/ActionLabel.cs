@@ -148,8 +148,8 @@ public class ActionLabel : MonoBehaviour
         }
 
         // GetComponentsInChildren includes Container itself, so the box and every renderer under
-        // it are set to the box size.
-        boxRenderer.GetComponentsInChildren<SpriteRenderer>()
+        // it, inactive highlights too, are set to the box size.
+        boxRenderer.GetComponentsInChildren<SpriteRenderer>(true)
             .ToList<SpriteRenderer>()
             .ForEach((SpriteRenderer highlight) => { highlight.size = boxRenderer.size; });
 

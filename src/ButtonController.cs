@@ -52,9 +52,8 @@ public class ButtonController : MonoBehaviour, IPointerEnterHandler, IPointerExi
 
   public void OnDestroy()
   {
-    // DOTween.Clear kills every tween in the game, not just this button's, whenever any button is
-    // destroyed.
-    DOTween.Clear();
+    // Only this button's tweens are killed; other tweens keep running.
+    transform.DOKill();
   }
 
   private void ExecuteCallback()

@@ -203,6 +203,11 @@ namespace DG.Tweening
         public static T Play<T>(this T t) where T : Tween => t;
     }
 
+    public static class TweenExtensions
+    {
+        public static void Kill(this Tween t) => t.killed = true;
+    }
+
     public static class ShortcutExtensions
     {
         private static Tweener To(UnityEngine.Object target, float duration, Func<Action<float>> begin) => DOTween.Add(new Tweener(target, duration, begin));

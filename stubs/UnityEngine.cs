@@ -127,7 +127,7 @@ namespace UnityEngine
         public T AddComponent<T>() where T : Component => (T)Engine.Attach(this, typeof(T), !Engine.building);
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
         public T GetComponentInChildren<T>() => GetComponentsInChildren<T>().FirstOrDefault();
-        public T[] GetComponentsInChildren<T>() => Engine.Tree(this).SelectMany(g => g.components.OfType<T>()).ToArray();
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => Engine.Tree(this, includeInactive).SelectMany(g => g.components.OfType<T>()).ToArray();
 
         /// <summary>
         /// The first active object of the scene with this name, for the host.
@@ -141,7 +141,7 @@ namespace UnityEngine
         public Transform transform => gameObject.transform;
         public T GetComponent<T>() => gameObject.GetComponent<T>();
         public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
-        public T[] GetComponentsInChildren<T>() => gameObject.GetComponentsInChildren<T>();
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
 
         /// <summary>
         /// What a player would see of this component, or null.
@@ -505,9 +505,10 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// The object and its descendants, leaving out inactive ones and all below them.
+        /// The object and its descendants, leaving out inactive ones and all below them unless all
+        /// are asked for.
         /// </summary>
-        internal static IEnumerable<GameObject> Tree(GameObject go) => go.active ? new[] { go }.Concat(go.transform.children.SelectMany(c => Tree(c.gameObject))) : new GameObject[0];
+        internal static IEnumerable<GameObject> Tree(GameObject go, bool all = false) => go.active || all ? new[] { go }.Concat(go.transform.children.SelectMany(c => Tree(c.gameObject, all))) : new GameObject[0];
 
         internal static IEnumerable<T> Live<T>() => objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<T>());
 

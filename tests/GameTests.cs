@@ -30,6 +30,15 @@ public class GameTests
         Assert.All(new[] { "Panel1", "Panel2", "Panel3", "Panel4" }, panel => Assert.Contains(panel, hud));
         Assert.Equal(10, Play.Count(Play.Screen("VehicleLabel"), "image HPGreen"));
         Assert.Contains("Audio: play OST", Play.Log.ToString());
+
+        // A reload leaves no vehicle of the old round to take the new round's shots.
+        for (int i = 0; i < 9; i++)
+        {
+            GameManager.OnVehicleReceiveHit(1);
+        }
+        Play.Run("scene 1");
+        GameManager.OnVehicleReceiveHit(1);
+        Assert.NotNull(GameObject.Find("MainHud(Clone)"));
     }
 
     [Fact]
@@ -44,7 +53,13 @@ public class GameTests
         Assert.Contains(Play.Field<System.Collections.Generic.List<SpawnGridPoint>>(grid, "spawnGridPoints"), p => p.gameObjectOnThisPoint == FirstEnemy());
 
         var spawner = Play.Field<InteractableSpawner>(Play.Field<LevelDesigner>(Object.FindObjectOfType<GameManager>(), "levelDesigner"), "interactableSpawner");
-        Play.Run("wait 55.95");
+        // Player 2 repairs the vehicle as it goes, so the round outlasts the minute.
+        for (float end = Time.fixedTime + 55.95f; Time.fixedTime < end - 0.01f;)
+        {
+            string repair = Play.Sequence("VehicleLabel");
+            Play.Run(repair == "" ? "wait 0.05" : "press 1 " + repair);
+        }
+        Assert.Null(GameObject.Find("GameOver(Clone)"));
         Assert.Equal(0, Play.Field<int>(spawner, "currentDifficulty"));
         Play.Run("wait 2");
         Assert.Equal(1, Play.Field<int>(spawner, "currentDifficulty"));
@@ -98,6 +113,7 @@ public class GameTests
         Play.Run("scene 1");
         WaitUntil(() => Play.Screen("VehicleLabel").Contains("HPRed"), 60);
         Assert.Equal(9, Play.Count(Play.Screen("VehicleLabel"), "HPGreen"));
+        Assert.Contains("VehicleMesh: state ShootSemaphore", Play.Screen("Buggy"));
         string repair = Play.Sequence("VehicleLabel");
         Assert.Equal(4, repair.Length);
 
@@ -226,6 +242,9 @@ public class GameTests
         Assert.Contains("GreenHighlight: sprite GreenHighlight sized (1.92, 0.64)", Play.Screen("ActionLabel"));
         Play.Run("send ActionLabel Highlight 1");
         Assert.DoesNotContain("GreenHighlight", Play.Screen("ActionLabel"));
+
+        Play.Run("send ActionLabel SetValue AB", "send ActionLabel Highlight 1");
+        Assert.Contains("GreenHighlight: sprite GreenHighlight sized (1.28, 0.64)", Play.Screen("ActionLabel"));
     }
 
     [Fact]

@@ -50,10 +50,11 @@ namespace Taltatia.GGJ2020
         private int spawnpool = 0;
         private bool active = true;
         private SpawnGridManager spawnGridManager;
+        private Sequence seq;
 
         /// <summary>
-        /// Every 60 seconds the looping sequence raises difficulty. SetLoops(-1) loops forever and
-        /// nothing here kills it, so it keeps running after game over.
+        /// Every 60 seconds the looping sequence raises difficulty. SetLoops(-1) loops until game
+        /// over kills it.
         /// </summary>
         public void Init(Enemies enemyDataContainer, ActionsManager actionsManager, EnemyGroups enemygroups)
         {
@@ -62,7 +63,7 @@ namespace Taltatia.GGJ2020
             this.actionsManager = actionsManager;
             GameManager.GameOver += OnGameOver;
 
-            Sequence seq = DOTween.Sequence();
+            seq = DOTween.Sequence();
             seq.AppendInterval(60);
             seq.AppendCallback(()=> 
             {
@@ -147,6 +148,8 @@ namespace Taltatia.GGJ2020
         private void OnGameOver()
         {
             active = false;
+            seq.Kill();
+            GameManager.GameOver -= OnGameOver;
         }
 
         

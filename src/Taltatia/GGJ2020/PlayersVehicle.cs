@@ -9,7 +9,7 @@ namespace Taltatia.GGJ2020
     {
         /// <summary>
         /// Difficulty is fixed at 2 for the vehicle's repair sequence. The hit handler is a static
-        /// subscription that is never removed here.
+        /// subscription, removed in OnDestroy.
         /// </summary>
         public void Init(ActionsManager actionsManager, int hp, SequenceLabel uilabel)
         {
@@ -35,6 +35,11 @@ namespace Taltatia.GGJ2020
             CheckInteraction();
         }
 
+        private void OnDestroy()
+        {
+            GameManager.OnVehicleReceiveHit -= OnHit;
+        }
+
         public override void OnHit(int hits)
         {
             for (int i = 0; i < hits; i++)
@@ -47,7 +52,8 @@ namespace Taltatia.GGJ2020
                 if (hitpoints.Hit())//On player death
                 {
                     GameManager.GameOver?.Invoke();
-                    vehicleAnimationManager.PlayDieAnim();
+                    if (vehicleAnimationManager != null)
+                        vehicleAnimationManager.PlayDieAnim();
                 }
                 else
                 {

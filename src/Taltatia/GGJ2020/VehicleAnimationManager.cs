@@ -136,7 +136,7 @@ namespace Taltatia.GGJ2020
             }
             if (phases == WeaponPhases.Shooting)
             {
-                animator.Play("ShootSemaphone");
+                animator.Play("ShootSemaphore");
                 if (ShootParticles != null)
                 {
                     ShootParticles[3].Play();
