@@ -160,7 +160,7 @@ namespace Taltatia.GGJ2020
             //Prefab,position
             var enemy = Resources.Load<GameObject>(EnemyPrefabLocation + enemyGroups.dataArray[currentEnemyGroupIndex].Enemymodels[Random.Range(0, enemyGroups.dataArray[currentEnemyGroupIndex].Enemymodels.Length)]);
 
-            SpawningSide spawningSide = (SpawningSide)(Random.Range(0f, 1f) > 0.5f ? SpawningSide.Left : SpawningSide.Right);
+            SpawningSide spawningSide = Random.Range(0f, 1f) > 0.5f ? SpawningSide.Left : SpawningSide.Right;
             // With the int overload the upper bound is excluded, so lanes 1 to 5 can come out.
             int randomLane = Random.Range(1, 6);
 
@@ -187,7 +187,7 @@ namespace Taltatia.GGJ2020
             EnemyBehaviour enemyBehaviour = newenemy.AddComponent<EnemyBehaviour>();
             // Left spawns take 6 to 10 seconds to arrive and right spawns 4 to 7. The value is a
             // duration, not a distance.
-            float distance = (int)spawningSide == (int)SpawningSide.Left ? Random.Range(6f, 10f) : Random.Range(4f, 7f);
+            float distance = spawningSide == SpawningSide.Left ? Random.Range(6f, 10f) : Random.Range(4f, 7f);
             newenemy.transform.DOMove(spawnGridPoint.NearbyPosition, distance).SetEase(eases[Random.Range(0, eases.Length)]).OnComplete(() => 
             {
                 enemyBehaviour.SetState(EnemyBehaviour.State.Idle);

@@ -42,7 +42,7 @@ namespace Taltatia.GGJ2020
 
             for (int i = 1; i <= MaxDistance; i++)
             {
-                var point = GetPoint(i, lane, (SpawnPointType)(spawningSide == SpawningSide.Left ? SpawnPointType.Rear : SpawnPointType.Front));
+                var point = GetPoint(i, lane, spawningSide == SpawningSide.Left ? SpawnPointType.Rear : SpawnPointType.Front);
 
                 if (point != null && point.IsAvailable)
                 {
@@ -111,7 +111,7 @@ namespace Taltatia.GGJ2020
         public SpawnGridPoint GetSpawningPointForPoint(int lane, SpawningSide side)
         {
             // Distance 99 marks the off-screen start point of each lane and side.
-            return GetPoint(99, lane, (SpawnPointType)(side == SpawningSide.Left ? SpawnPointType.Rear : SpawnPointType.Front));
+            return GetPoint(99, lane, side == SpawningSide.Left ? SpawnPointType.Rear : SpawnPointType.Front);
         }
 
 
