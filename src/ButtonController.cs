@@ -23,8 +23,7 @@ public class ButtonController : MonoBehaviour, IPointerEnterHandler, IPointerExi
     // Buttons that are not interactable keep their current scale.
     if (gameObject && button.interactable)
     {
-      float scale = 1.35f;
-      transform.DOScale(scale, 0.65f);
+      transform.DOScale(1.35f, 0.65f);
     }
   }
 
@@ -32,8 +31,7 @@ public class ButtonController : MonoBehaviour, IPointerEnterHandler, IPointerExi
   {
     if (gameObject && button.interactable)
     {
-      float scale = 1f;
-      transform.DOScale(scale, 0.65f);
+      transform.DOScale(1f, 0.65f);
     }
   }
 

@@ -30,10 +30,9 @@ public class LevelSelectorController : MonoBehaviour
 
     private void Start()
     {
-        string assetName = "Levels Table";
         // Needs a Levels asset named Levels Table under a Resources folder. An empty table makes
         // RefreshDisplay throw.
-        levels = Resources.Load<Levels>(assetName).dataArray.ToList<LevelsData>();
+        levels = Resources.Load<Levels>("Levels Table").dataArray.ToList<LevelsData>();
 
         leftController = left.GetComponent<ButtonController>();
         rightController = right.GetComponent<ButtonController>();
@@ -41,7 +40,6 @@ public class LevelSelectorController : MonoBehaviour
         rightController.SetClickAction(new ButtonController.Callback(moveRight));
         RefreshDisplay();
 
-        playersAvailable = new List<Player>();
         playersAvailable = ReInput.players.AllPlayers.ToList();
     }
 

@@ -103,7 +103,7 @@ namespace Taltatia.GGJ2020
             {
                 // Unknown characters give a null sprite, so the slot is still created, only
                 // without an image.
-                var spriteObj = Instantiate(sequenceSlot, root).sprite = TextureFromChar(charseq[i]);
+                Instantiate(sequenceSlot, root).sprite = TextureFromChar(charseq[i]);
                
             }
         }
