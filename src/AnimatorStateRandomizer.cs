@@ -14,11 +14,11 @@ public class AnimatorStateRandomizer : StateMachineBehaviour
     {
         RandomState(animator, useCrossFade);
     }
-    void RandomState(Animator animator, bool Bool)
+    void RandomState(Animator animator, bool crossFade)
     {
         int randomState = Random.Range(0, States.Length);
 
-        if (Bool)
+        if (crossFade)
             animator.CrossFade(States[randomState], 3f);
         else
             animator.Play(States[randomState]);

@@ -185,10 +185,9 @@ namespace Taltatia.GGJ2020
             AudioController.Play("Spawn");
 
             EnemyBehaviour enemyBehaviour = newenemy.AddComponent<EnemyBehaviour>();
-            // Left spawns take 6 to 10 seconds to arrive and right spawns 4 to 7. The value is a
-            // duration, not a distance.
-            float distance = spawningSide == SpawningSide.Left ? Random.Range(6f, 10f) : Random.Range(4f, 7f);
-            newenemy.transform.DOMove(spawnGridPoint.NearbyPosition, distance).SetEase(eases[Random.Range(0, eases.Length)]).OnComplete(() => 
+            // Left spawns take 6 to 10 seconds to arrive and right spawns 4 to 7.
+            float duration = spawningSide == SpawningSide.Left ? Random.Range(6f, 10f) : Random.Range(4f, 7f);
+            newenemy.transform.DOMove(spawnGridPoint.NearbyPosition, duration).SetEase(eases[Random.Range(0, eases.Length)]).OnComplete(() => 
             {
                 enemyBehaviour.SetState(EnemyBehaviour.State.Idle);
             });

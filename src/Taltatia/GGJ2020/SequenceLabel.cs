@@ -73,15 +73,15 @@ namespace Taltatia.GGJ2020
         
         public void CreateHitpointObject(bool ui)
         {
-            var tese = new GameObject();
-            tese.transform.SetParent(hpContainer.transform);
-            var comp = tese.AddComponent<Image>();
+            var hitpointObject = new GameObject();
+            hitpointObject.transform.SetParent(hpContainer.transform);
+            var comp = hitpointObject.AddComponent<Image>();
 
             comp.sprite = hpGreen;
 
 
             hitpointList.Add(comp);
-            var rectTransform = tese.GetComponent<RectTransform>();
+            var rectTransform = hitpointObject.GetComponent<RectTransform>();
             // HUD icons are 16 units wide; world-space icons are 64.
             rectTransform.sizeDelta = new Vector2(ui ? 16 : 64, ui ? 16 : 64);
 
