@@ -156,14 +156,14 @@ namespace Taltatia.GGJ2020
 
                 if (pointAvailable.SpawnPointType == SpawnPointType.Rear)
                 {
-                    if (!CheckAndMoveFromPoint(pointAvailable, 2, pointAvailable.Lane, SpawnPointType.Front))
+                    if (!CheckAndMoveFromPoint(pointAvailable, MaxDistance, pointAvailable.Lane, SpawnPointType.Front))
                     {
                         Debug.Log($"The nearby Front Point at lane {pointAvailable.Lane} disance 2 has no car");
                     }
                 }
                 else
                 {
-                    if (!CheckAndMoveFromPoint(pointAvailable, 2, pointAvailable.Lane, SpawnPointType.Rear))
+                    if (!CheckAndMoveFromPoint(pointAvailable, MaxDistance, pointAvailable.Lane, SpawnPointType.Rear))
                     {
                         Debug.Log($"The nearby Rear Point at lane {pointAvailable.Lane} disance 2 has no car");
                     }
